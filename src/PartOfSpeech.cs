@@ -1,0 +1,6 @@
+public enum PartOfSpeech
+{
+	Noun,
+	Verb,
+	Adjective
+}

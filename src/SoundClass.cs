@@ -1,0 +1,8 @@
+public enum SoundClass
+{
+	Stop,
+	Fric,
+	Vo,
+	Nas,
+	App
+}
