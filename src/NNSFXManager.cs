@@ -5,6 +5,7 @@ public class NNSFXManager : MonoBehaviour
 {
 	public static void playSFX(SFXType type, float delay = 0, float volume = 1)
 	{
+		GameObject.Find("_GameManager").GetComponent<NNSFXManager>().StartCoroutine(playSFXCoroutine(type, delay, volume));
 	}
 	
 	public enum SFXType
