@@ -316,6 +316,7 @@ public class NNGameplayController : MonoBehaviour
     {
         GameplayArea area = getGamePlayArea(lastTouch);
         Vector3 pos = selectedNanoBot.transform.localPosition;
+        if(nanoculeController.nanoculeDragNode != null) pos = nanoculeController.nanoculeDragNode.transform.position;
         GameObject nanoUnderneath = getNanoUnderneath(pos, area);
 
         NNNanobot botUnderneath = nanoUnderneath ? (NNNanobot)nanoUnderneath.GetComponent("NNNanobot") : null;
@@ -348,6 +349,8 @@ public class NNGameplayController : MonoBehaviour
                 nanoculeController.nanoculeDragNode = null;
             }
         }
+
+        nanoculeController.nanoculeDragNode = null;
     }
 
     private void doGridCombo(string relationship)
