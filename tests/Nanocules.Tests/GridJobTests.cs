@@ -50,7 +50,7 @@ public partial class GameTests
 	{
 		start("gear", "gear", "gear", "gear", "gear", "gear");
 		GameObject top = game.gridControl.gridNanos.Cast<GameObject>().First(n => game.gridControl.getGridCellContainingNano(n).y == 1);
-		GameObject below = (GameObject)game.gridControl.getNeighborNanosTo(top).Cast<GameObject>().Single();
+		GameObject below = game.gridControl.getNeighborNanosTo(top).Cast<GameObject>().Single();
 		drag(top, Player.screenPosition(below));
 		Player.wait(0.6f);
 		int before = score;
@@ -65,7 +65,7 @@ public partial class GameTests
 	}
 
 	[Fact]
-	public void Grid_OnlyTheTopOfAColumnIsOnTop_NeighboursStopAtTheEdges_AnUncoveredNanobotMovesOneAxisAtHalfSpeed()
+	public void Grid_OnlyTheTopOfAColumnIsOnTop_NeighboursStopAtTheEdges_ACoveredNanobotMovesOneAxisAtHalfSpeed()
 	{
 		start("gear", "gear", "gear", "gear", "gear", "gear");
 		NNGridController grid = game.gridControl;
