@@ -12,13 +12,13 @@ public class NNWordRelationship
 	public string getRelationshipType()
 	{
 		if(c)
-			return "m";
+			return "c";
 		
 		if(f)
 			return "f";
 		
 		if(m)
-			return "c";
+			return "m";
 		
 		if(s)
 			return "s";

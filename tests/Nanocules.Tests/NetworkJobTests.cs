@@ -55,6 +55,10 @@ public partial class GameTests
 		drag(bot, Player.screenPosition(gear));
 		NNLineRenderer lines = Camera.main.GetComponent<NNLineRenderer>();
 		Assert.Equal(2, Enumerable.Range(0, lines.totalConnections).Count(i => lines.colors[i].Equals(Color.yellow) && lines.lineStarts[i] == bot.transform && lines.lineEnds[i] == gear.transform));
+
+		drag(bot, Player.screenPosition(bot) + new Vector3(0, 10, 0));
+		Assert.Null(GameObject.Find("New Game Object"));
+		Assert.Equal(3, Enumerable.Range(0, lines.totalConnections).Count(i => lines.lineStarts[i] != null && lines.lineEnds[i] != null));
 	}
 
 	[Fact]

@@ -21,8 +21,8 @@ public class VocabularyTests
 		Assert.Equal("gear", related[0].title);
 		Assert.True(related[0].s && related[0].f && !related[0].p && !related[0].c);
 		Assert.Equal("tiny", related[1].title);
-		Assert.Equal("m", related[1].getRelationshipType());
-		Assert.Equal("c", access.getRelationshipWordsFor("gear")[0].getRelationshipType());
+		Assert.Equal("c", related[1].getRelationshipType());
+		Assert.Equal("m", access.getRelationshipWordsFor("gear")[0].getRelationshipType());
 		Assert.Null(access.createNNWordWithString("orbit"));
 	}
 }

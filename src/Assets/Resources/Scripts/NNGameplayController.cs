@@ -322,9 +322,9 @@ public class NNGameplayController : MonoBehaviour
         NNNanobot botUnderneath = nanoUnderneath ? (NNNanobot)nanoUnderneath.GetComponent("NNNanobot") : null;
         NNNanobot dragNanobot = (NNNanobot)selectedNanoBot.GetComponent("NNNanobot");
 
+        bool matchFound = false;
         if(draggingNanoStartedInNetwork && nanoUnderneath != null && nanoUnderneath.tag == "NanoAtom" && touchMoved)
         {
-            bool matchFound = false;
             NNWordRelationship[] relWords = vocabAccess.getRelationshipWordsFor(botUnderneath.title);
             foreach(NNWordRelationship wordRel in relWords)
             {
@@ -340,7 +340,8 @@ public class NNGameplayController : MonoBehaviour
             }
         }
         
-        if(nanoUnderneath == null)
+        if(nanoculeController.nanoculeDragNode != null) Destroy(nanoculeController.nanoculeDragNode);
+        if(!matchFound)
         {
             NNLineRenderer lr = (NNLineRenderer)Camera.main.GetComponent("NNLineRenderer");
             if(nanoculeController.nanoculeDragNode != null)
