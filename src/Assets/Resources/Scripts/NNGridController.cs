@@ -90,19 +90,19 @@ public class NNGridController : MonoBehaviour
 
         Vector3 targetLocation = new Vector3(targetCell.x * kCellWidth, targetCell.y * kCellHeight, 0);
 		targetLocation.x += (-6*64);
-		targetLocation.y += (-4*(160/2)/1.4f);
+		targetLocation.y += (-4*(kCellHeight/2)/1.4f);
 
         ArrayList parameters = new ArrayList();
         parameters.Add(newNanobot);
         parameters.Add(cell);
 
-        Vector3 mezzIntermediate = targetLocation;
-        mezzIntermediate.y = 512;
-        Vector3 intermediateLocation = mezzIntermediate;
-        intermediateLocation.y += (80 * 3);
-        newNanobot.transform.position = intermediateLocation * NNConvenienceFuncs.kScreenScale;
+        Vector3 intermediateLocation = targetLocation;
+        intermediateLocation.y = 512;
+        Vector3 startLocation = intermediateLocation;
+        startLocation.y += (80 * 3);
+        newNanobot.transform.position = startLocation * NNConvenienceFuncs.kScreenScale;
 
-        iTween.MoveTo(newNanobot, iTween.Hash("position", mezzIntermediate * NNConvenienceFuncs.kScreenScale, "time", 0.5, "easeType", iTween.EaseType.easeInExpo, "islocal", false));
+        iTween.MoveTo(newNanobot, iTween.Hash("position", intermediateLocation * NNConvenienceFuncs.kScreenScale, "time", 0.5, "easeType", iTween.EaseType.easeInExpo, "islocal", false));
         iTween.PunchRotation(newNanobot, iTween.Hash("amount", Vector3.forward * 50, "time", 1, "delay", 0.5f));
         iTween.MoveTo(newNanobot, iTween.Hash("position", targetLocation * NNConvenienceFuncs.kScreenScale, "time", 0.5, "easeType", iTween.EaseType.easeOutBounce, "delay", 1.5f, "islocal", false, "oncomplete", "nanoHasDroppedCallback", "oncompletetarget", this.gameObject, "oncompleteparams", parameters));
     }
@@ -142,7 +142,7 @@ public class NNGridController : MonoBehaviour
 
                 if(gridCells[col][i].nano != null)
                 {
-                    iTween.MoveBy(gridCells[col][i].nano, iTween.Hash("y", -160 * NNConvenienceFuncs.kScreenScale, "time", 0.5f, "easetype", iTween.EaseType.easeOutBounce));
+                    iTween.MoveBy(gridCells[col][i].nano, iTween.Hash("y", -kCellHeight * NNConvenienceFuncs.kScreenScale, "time", 0.5f, "easetype", iTween.EaseType.easeOutBounce));
                 }
             }
             else
