@@ -170,10 +170,9 @@ public class NNGameplayController : MonoBehaviour
 
         GameplayArea area = getGamePlayArea(lastTouch);
 
-        Vector3 pos2 = pos;
-        pos2 = selectedNanoBot.transform.FindChild("Body").renderer.bounds.center;
+        Vector3 bodyCenter = selectedNanoBot.transform.FindChild("Body").renderer.bounds.center;
 
-        GameObject targetNano = getNanoUnderneath(pos2, area);
+        GameObject targetNano = getNanoUnderneath(bodyCenter, area);
 
         if(targetNano != null && targetNano.tag == "NanoAtom")
         {
@@ -278,10 +277,10 @@ public class NNGameplayController : MonoBehaviour
         setSelectedNanoculeBot(networkWord);
 
         draggingNanoStartedInNetwork = true;
-        string nsWordOnly = networkWord.name.Split(":"[0])[0];
+        string networkWordTitle = networkWord.name.Split(":"[0])[0];
         
       
-        NNWordRelationship[] relWords = vocabAccess.getRelationshipWordsFor(nsWordOnly);
+        NNWordRelationship[] relWords = vocabAccess.getRelationshipWordsFor(networkWordTitle);
         lightUpRelatedWords(relWords);
         selectedNanoBot.GetComponent<NNNanobot>().isOnTop = true;
     }
