@@ -31,12 +31,10 @@ public class NNVocabularySet : NNTextSearchBase
 				
 				int itemCount = items.Length - 2; // items.Length - 2 to discount word line + last empty line
 				
-				string[] relationshipWords = new string[itemCount];
-				
-				if(relationshipWords.Length > 1)
+				if(itemCount > 1)
 				{
-					newWord.relationshipWords = new NNWordRelationship[relationshipWords.Length];
-					for(int i = 0; i < relationshipWords.Length; i++)
+					newWord.relationshipWords = new NNWordRelationship[itemCount];
+					for(int i = 0; i < itemCount; i++)
 					{
 						NNWordRelationship wr = new NNWordRelationship();
 						string[] splitRelationship = items[i + 2].Split( new char[]{':'} );

@@ -12,13 +12,13 @@ public class NNWord
 
 	public NNWord(string wordInfo)
 	{
-		string[] astrings = wordInfo.Split( new char[]{','} );
+		string[] wordInfoParts = wordInfo.Split( new char[]{','} );
 		
-		title = astrings[0];
+		title = wordInfoParts[0];
 		
-		if(astrings.Length > 1)
+		if(wordInfoParts.Length > 1)
 		{
-			switch(astrings[1])
+			switch(wordInfoParts[1])
 			{
 			case "n":
 				partOfSpeech = PartOfSpeech.Noun;
@@ -35,9 +35,9 @@ public class NNWord
 			}
 		}
 		
-		if(astrings.Length > 2)
+		if(wordInfoParts.Length > 2)
 		{
-			switch(astrings[2])
+			switch(wordInfoParts[2])
 			{
 			case "stop":
 				soundClass = SoundClass.Stop;
