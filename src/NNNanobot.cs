@@ -95,11 +95,11 @@ public class NNNanobot : MonoBehaviour
 	{
 		if(isOnTop)
 		{
-			gameObject.GetComponent<NNNanobot>().setToDefaultColor();
+			setToDefaultColor();
 		}
 		else
 		{
-			gameObject.GetComponent<NNNanobot>().setToDarkerColor();
+			setToDarkerColor();
 		}
 	}
 
