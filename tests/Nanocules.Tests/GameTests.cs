@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-// The jobs, played through the player's scene and the stand-in's mouse: the game starting and dropping words
+// The game, played through the player's scene and the stand-in's mouse: starting and dropping words
 public partial class GameTests
 {
 	private NNGameplayController game;
